@@ -20,7 +20,7 @@ namespace Angular1.Tests
             {
                 root = Path.GetDirectoryName(root.TrimEnd('/'));
             }
-            server = Process.Start(new ProcessStartInfo(Path.Combine(root, "serve")) { RedirectStandardError = true });
+            server = Process.Start(Path.Combine(root, "serve"));
             for (int i = 0; ; i++)
             {
                 try
