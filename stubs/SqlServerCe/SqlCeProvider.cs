@@ -102,7 +102,7 @@ namespace System.Data.SqlServerCe
         protected override XmlReader GetDbInformation(string informationType) { throw new NotSupportedException(); }
     }
 
-    // Writes SQLite's SQL for the command trees of these jobs; constants become parameters p0, p1, ...
+    // Writes SQLite's SQL for the command trees of these jobs; each constant becomes a parameter.
     internal class SqlGenerator
     {
         private readonly SqlCeCommand command;
