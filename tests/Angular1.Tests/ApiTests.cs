@@ -95,6 +95,21 @@ namespace Angular1.Tests
         }
 
         [Fact]
+        public async Task CategoryAndProductGetAnswerAnErrorWhenTheTableIsMissing()
+        {
+            server.Sql("alter table Category rename to Missing;");
+            try
+            {
+                Assert.Equal(System.Net.HttpStatusCode.InternalServerError, (await server.Client.GetAsync("api/category/get")).StatusCode);
+                Assert.Equal(System.Net.HttpStatusCode.InternalServerError, (await server.Client.GetAsync("api/product/get")).StatusCode);
+            }
+            finally
+            {
+                server.Sql("alter table Missing rename to Category;");
+            }
+        }
+
+        [Fact]
         public async Task ProductGetListsEveryProductWithItsCategoryName()
         {
             server.Sql("insert into Category values (1, 'B', 'Books'); insert into Category values (2, 'T', 'Toys');"

@@ -98,7 +98,7 @@ select * from Category c
 
                 result = JsonConvert.SerializeObject(catList);
             }
-            catch { }
+            catch { throw; }
             return result;
         }
         #endregion

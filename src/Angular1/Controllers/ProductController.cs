@@ -95,7 +95,7 @@ inner join category c on c.Id = p.CategoryID
 
                 result = JsonConvert.SerializeObject(productList);
             }
-            catch { }
+            catch { throw; }
             return result;
         }
         #endregion
