@@ -38,7 +38,7 @@ namespace Angular1.Tests
         // Runs SQL on the database file the program reads, with the sqlite3 shell.
         public void Sql(string sql)
         {
-            var sqlite = Process.Start(new ProcessStartInfo("sqlite3", new[] { Path.Combine(root, "src/Angular/App_Data/AngularDemoDatabase.sdf"), sql }));
+            var sqlite = Process.Start(new ProcessStartInfo("sqlite3", new[] { Path.Combine(root, "src/Angular1/App_Data/AngularDemoDatabase.sdf"), sql }));
             sqlite.WaitForExit();
             if (sqlite.ExitCode != 0)
             {
