@@ -66,19 +66,13 @@ namespace Angular1.server.Model
         #region AddTo Methods
 
         public void AddToCategories(Category category)
-    
         {
-    
             base.AddObject("Categories", category);
-    
         }
 
         public void AddToProducts(Product product)
-    
         {
-    
             base.AddObject("Products", product);
-    
         }
     
         #endregion
