@@ -21,11 +21,10 @@ namespace Angular1.server.Model
                     {
                         try
                         {
-                            var propertyInfo = obj.GetType().GetProperty(prop.Name);
-                            propertyInfo.SetValue
+                            prop.SetValue
                             (
                                 obj, 
-                                System.Convert.ChangeType(row[prop.Name], propertyInfo.PropertyType), 
+                                System.Convert.ChangeType(row[prop.Name], prop.PropertyType), 
                                 null
                             );
                         }
