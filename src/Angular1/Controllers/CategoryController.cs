@@ -29,19 +29,19 @@ namespace Angular1
 
         [System.Web.Http.HttpPost]
         [System.Web.Http.ActionName("PostCategory")]
-        public void CreateOrEditCategory(Angular1.server.Model.Category Category)
+        public void CreateOrEditCategory(Angular1.server.Model.Category category)
         {
 
 
-            Angular1.server.Model.Category cat = dbEntities.Categories.Where(e=> e.Id == Category.Id).FirstOrDefault();
+            Angular1.server.Model.Category cat = dbEntities.Categories.Where(e=> e.Id == category.Id).FirstOrDefault();
             if (cat == null)
             {
                 cat = dbEntities.Categories.CreateObject();            
                 dbEntities.AddToCategories(cat);
             }
-            cat.Id = Category.Id;
-            cat.CategoryCode = Category.CategoryCode;
-            cat.CategoryName = Category.CategoryName;
+            cat.Id = category.Id;
+            cat.CategoryCode = category.CategoryCode;
+            cat.CategoryName = category.CategoryName;
             //save
             dbEntities.SaveChanges();
         }
